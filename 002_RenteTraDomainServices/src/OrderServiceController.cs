@@ -1,0 +1,28 @@
+using System;
+using System.ServiceProcess;
+using RenteTra.Domain.Entities;
+using RenteTra.Domain.ExtensionMethods;
+using RenteTra.Domain.Interfaces;
+using RenteTra.Infastructure.Contract;
+
+namespace RenteTra.Domain.Services
+{
+    public class OrderServiceController: IServiceController
+    {
+        public void StopService(string serviceName, int timeoutMilliseconds)
+        {
+            try
+            {
+                ServiceController service = new ServiceController(serviceName);
+                TimeSpan timeout = TimeSpan.FromMilliseconds(timeoutMilliseconds);
+
+                service.Stop();
+                service.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+            }
+            catch (Exception ex)
+            {
+                this.Log().Fatal(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace RenteTra.Infrastructure.Serialization
+{
+    /// <summary>
+    /// Has no members beyond its constructor.
+    /// </summary>
+    public class SerializationHelper
+    {
+        public SerializationHelper()
+            : base()
+        {
+
+        }
+    }
+}
