@@ -1,6 +1,5 @@
 using System;
 using System.ServiceProcess;
-using RenteTra.Domain.Entities;
 using RenteTra.Domain.ExtensionMethods;
 using RenteTra.Domain.Interfaces;
 using RenteTra.Infastructure.Contract;

@@ -1,0 +1,6 @@
+namespace RenteTra.Domain.Interfaces
+{
+    public interface IApplicationSettings
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace RenteTra.Domain.Interfaces
+{
+    public interface ITransportSetting
+    {
+        object GetTransport();
+    }
+}

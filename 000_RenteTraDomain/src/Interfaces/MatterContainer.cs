@@ -1,0 +1,8 @@
+namespace RenteTra.Domain.Interfaces
+{
+    public class MatterContainer
+    {
+        public string Response { get; set; }
+        public MatterStatusEnum Status { get; set; }
+    }
+}

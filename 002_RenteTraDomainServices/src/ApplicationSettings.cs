@@ -1,0 +1,8 @@
+using RenteTra.Domain.Interfaces;
+
+namespace RenteTra.Domain.Services
+{
+    public class ApplicationSettings : IApplicationSettings
+    {
+    }
+}
