@@ -1,3 +1,7 @@
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.Threading;
 using NLog;
 using NLog.Targets;
 using RenteTra.DependencyResolution;
@@ -16,6 +20,28 @@ namespace RenteTra.Tests
         public static void Register()
         {
             DependencyRegistrar.EnsureDependenciesRegistered();
+        }
+
+        /// <summary>
+        /// The drop folder as App.config sets it.
+        /// </summary>
+        public static string DropFolder
+        {
+            get
+            {
+                var section = (ClientSettingsSection)ConfigurationManager.GetSection("applicationSettings/RenteTra.Infrastructure.Properties.Settings");
+                return section.Settings.Get("DropFolder").Value.ValueXml.InnerText;
+            }
+        }
+
+        public static void WaitFor(Func<bool> condition, string what, int seconds = 20)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed.TotalSeconds < seconds, "Timed out waiting for " + what);
+                Thread.Sleep(100);
+            }
         }
 
         /// <summary>

@@ -138,8 +138,7 @@ namespace RenteTra.Tests
         [Fact]
         public void FileHelperSavesTheXmlInTheDropFolderCreatingIt()
         {
-            var section = (ClientSettingsSection)ConfigurationManager.GetSection("applicationSettings/RenteTra.Infrastructure.Properties.Settings");
-            string dropFolder = section.Settings.Get("DropFolder").Value.ValueXml.InnerText;
+            string dropFolder = TestSetup.DropFolder;
             if (Directory.Exists(dropFolder))
             {
                 Directory.Delete(dropFolder, true);
