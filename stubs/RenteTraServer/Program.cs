@@ -78,7 +78,7 @@ namespace RenteTraServer
             app.MapPost("/signalr/poll", async (HttpContext context) =>
             {
                 int.TryParse(context.Request.Query["messageId"], out int cursor);
-                (int next, JsonArray messages) = await hub.WaitForMessages(cursor, context.RequestAborted);
+                (int next, JsonArray messages) = await hub.WaitForMessages(cursor, context.Request.Query["connectionToken"], context.RequestAborted);
                 return Results.Json(new { C = next.ToString(), M = messages });
             });
             app.MapPost("/signalr/send", async (HttpContext context) =>
@@ -92,6 +92,7 @@ namespace RenteTraServer
             app.MapPost("/signalr/abort", (HttpContext context) =>
             {
                 hub.Record(context, null);
+                hub.Abort(context.Request.Query["connectionToken"]);
                 return Results.Ok();
             });
             app.MapPost("/push/{method}", async (HttpContext context, string method) =>
@@ -115,6 +116,7 @@ namespace RenteTraServer
             private readonly object _sync = new object();
             private readonly List<JsonNode> _messages = new List<JsonNode>();
             private readonly JsonArray _received = new JsonArray();
+            private readonly HashSet<string> _aborted = new HashSet<string>();
             private readonly CancellationToken _stopping;
             private TaskCompletionSource _pushed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
 
@@ -133,16 +135,33 @@ namespace RenteTraServer
                 lock (_sync)
                 {
                     _messages.Add(new JsonObject { ["H"] = "order", ["M"] = method, ["A"] = new JsonArray(message) });
-                    _pushed.TrySetResult();
-                    _pushed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+                    WakePolls();
                 }
             }
 
             /// <summary>
-            /// Answers the messages after the cursor, waiting for one until the poll times out. A cursor from
-            /// before a restart of the stand-in counts as the current one.
+            /// Ends the aborted connection's pending poll, as the client waits for it before it closes.
             /// </summary>
-            public async Task<(int, JsonArray)> WaitForMessages(int cursor, CancellationToken aborted)
+            public void Abort(string connectionToken)
+            {
+                lock (_sync)
+                {
+                    _aborted.Add(connectionToken);
+                    WakePolls();
+                }
+            }
+
+            private void WakePolls()
+            {
+                _pushed.TrySetResult();
+                _pushed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            }
+
+            /// <summary>
+            /// Answers the messages after the cursor, waiting for one until the poll times out or the connection
+            /// is aborted. A cursor from before a restart of the stand-in counts as the current one.
+            /// </summary>
+            public async Task<(int, JsonArray)> WaitForMessages(int cursor, string connectionToken, CancellationToken aborted)
             {
                 using var wait = CancellationTokenSource.CreateLinkedTokenSource(aborted, _stopping);
                 wait.CancelAfter(PollTimeout);
@@ -155,7 +174,7 @@ namespace RenteTraServer
                         {
                             cursor = _messages.Count;
                         }
-                        if (cursor < _messages.Count || wait.IsCancellationRequested)
+                        if (cursor < _messages.Count || wait.IsCancellationRequested || _aborted.Contains(connectionToken))
                         {
                             return (_messages.Count, new JsonArray(_messages.Skip(cursor).Select(m => m.DeepClone()).ToArray()));
                         }

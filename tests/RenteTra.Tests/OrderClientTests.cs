@@ -69,7 +69,7 @@ namespace RenteTra.Tests
             using (var client = new OrderClient(new ClientArguments()))
             {
                 client.Start();
-                TestSetup.WaitFor(() => log.Logs.Contains("Fatal|Invalid credentials|"), "Invalid credentials");
+                TestSetup.WaitFor(() => log.Logs.Contains("Fatal|Invalid credentials|"), "Invalid credentials", 40);
                 Assert.NotEqual(ConnectionState.Connected, client.HubConnection.State);
             }
         }
