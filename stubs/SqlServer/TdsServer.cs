@@ -85,7 +85,8 @@ namespace SqlServer
                                 Send(stream, LoginResponse(message));
                                 break;
                             case SqlBatch:
-                                Send(stream, Execute(Encoding.Unicode.GetString(message, AllHeadersLength(message), message.Length - AllHeadersLength(message)), new Dictionary<string, string>(), 0xFD));
+                                int textStart = AllHeadersLength(message);
+                                Send(stream, Execute(Encoding.Unicode.GetString(message, textStart, message.Length - textStart), new Dictionary<string, string>(), 0xFD));
                                 break;
                             case Rpc:
                                 Send(stream, ExecuteRpc(message));
