@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json.Linq;
@@ -42,9 +43,14 @@ namespace RenteTra.Tests
         {
             string key = Settings.Default.IntegrationKey.ToString();
 
-            Locator.Current.GetInstance<ICharlieService>().ServePelvaNix();
+            var charlie = Locator.Current.GetInstance<ICharlieService>();
+            charlie.ServePelvaNix();
 
-            JObject start = _standIn.WaitForReceived("/signalr/start", r => Header(r, "Authorization") == null);
+            // ICharlieService cannot stop the client it starts, so the test disposes it lest it answer the later tests' messages.
+            using var client = (OrderClient)typeof(CharlieMatterService).GetField("_orderClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(charlie);
+            TestSetup.WaitFor(() => client.HubConnection.State == ConnectionState.Connected, "the started client to connect");
+            JObject start = _standIn.WaitForReceived("/signalr/start", r => ((string)r["path"]).Contains(client.HubConnection.ConnectionToken));
+            Assert.Null(Header(start, "Authorization"));
             Assert.Equal(key, Header(start, "integrationkey"));
             Assert.Equal(Environment.MachineName, Header(start, "machinename"));
             Assert.Equal("1.0.0.0", Header(start, "clientversion"));
@@ -113,6 +119,7 @@ namespace RenteTra.Tests
         {
             string saved = Path.Combine(TestSetup.DropFolder, "order-301.xml");
             string notSaved = Path.Combine(TestSetup.DropFolder, "order-302.xml");
+            Directory.CreateDirectory(TestSetup.DropFolder);
             File.Delete(saved);
             File.Delete(notSaved);
 
