@@ -208,9 +208,7 @@ namespace RenteTra.Infrastructure.Logging
                 }
                 else
                 {
-                    // A null message throws NullReferenceException here, outside the Write try
-                    // block.
-                    Write(LogLevel.Debug, message.ToString());
+                    Write(LogLevel.Debug, message?.ToString());
                 }
             }
         }
@@ -220,7 +218,7 @@ namespace RenteTra.Infrastructure.Logging
             if (IsDebugEnabled)
             {
                 // The message text is used as a format string with no arguments.
-                Write(LogLevel.Debug, exception, message.ToString());
+                Write(LogLevel.Debug, exception, message?.ToString());
             }
         }
 
@@ -242,7 +240,7 @@ namespace RenteTra.Infrastructure.Logging
                 }
                 else
                 {
-                    Write(LogLevel.Error, message.ToString());
+                    Write(LogLevel.Error, message?.ToString());
                 }
             }
         }
@@ -251,7 +249,7 @@ namespace RenteTra.Infrastructure.Logging
         {
             if (IsErrorEnabled)
             {
-                Write(LogLevel.Error, exception, message.ToString());
+                Write(LogLevel.Error, exception, message?.ToString());
             }
         }
 
@@ -273,7 +271,7 @@ namespace RenteTra.Infrastructure.Logging
                 }
                 else
                 {
-                    Write(LogLevel.Fatal, message.ToString());
+                    Write(LogLevel.Fatal, message?.ToString());
                 }
             }
         }
@@ -282,7 +280,7 @@ namespace RenteTra.Infrastructure.Logging
         {
             if (IsFatalEnabled)
             {
-                Write(LogLevel.Fatal, exception, message.ToString());
+                Write(LogLevel.Fatal, exception, message?.ToString());
             }
         }
 
@@ -304,7 +302,7 @@ namespace RenteTra.Infrastructure.Logging
                 }
                 else
                 {
-                    Write(LogLevel.Info, message.ToString());
+                    Write(LogLevel.Info, message?.ToString());
                 }
             }
         }
@@ -313,7 +311,7 @@ namespace RenteTra.Infrastructure.Logging
         {
             if (IsInfoEnabled)
             {
-                Write(LogLevel.Info, exception, message.ToString());
+                Write(LogLevel.Info, exception, message?.ToString());
             }
         }
 
@@ -335,7 +333,7 @@ namespace RenteTra.Infrastructure.Logging
                 }
                 else
                 {
-                    Write(LogLevel.Warn, message.ToString());
+                    Write(LogLevel.Warn, message?.ToString());
                 }
             }
         }
@@ -344,7 +342,7 @@ namespace RenteTra.Infrastructure.Logging
         {
             if (IsWarnEnabled)
             {
-                Write(LogLevel.Warn, exception, message.ToString());
+                Write(LogLevel.Warn, exception, message?.ToString());
             }
         }
 
@@ -366,7 +364,7 @@ namespace RenteTra.Infrastructure.Logging
                 }
                 else
                 {
-                    Write(LogLevel.Trace, message.ToString());
+                    Write(LogLevel.Trace, message?.ToString());
                 }
             }
         }
@@ -374,7 +372,7 @@ namespace RenteTra.Infrastructure.Logging
         {
             if (IsTraceEnabled)
             {
-                Write(LogLevel.Trace, exception, message.ToString());
+                Write(LogLevel.Trace, exception, message?.ToString());
             }
         }
 
@@ -464,9 +462,9 @@ namespace RenteTra.Infrastructure.Logging
                     // method stay empty.
                     if (exception.TargetSite != null)
                     {
-                        // DeclaringType can be null for a global method; the resulting exception
-                        // is swallowed and nothing is logged.
-                        className = exception.TargetSite.DeclaringType.FullName;
+                        // DeclaringType is null for a global or dynamic method; the class then
+                        // stays empty.
+                        className = exception.TargetSite.DeclaringType?.FullName ?? string.Empty;
                         methodName = exception.TargetSite.Name;
                     }
                     errorMsg = exception.Message;
