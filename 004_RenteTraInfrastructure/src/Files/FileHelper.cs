@@ -24,6 +24,7 @@ namespace RenteTra.Infrastructure.Files
                 catch (Exception ex)
                 {
                     this.Log().Fatal(ex);
+                    throw;
                 }
             }
 
