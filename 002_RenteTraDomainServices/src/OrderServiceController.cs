@@ -12,7 +12,7 @@ namespace RenteTra.Domain.Services
         {
             try
             {
-                ServiceController service = new ServiceController(serviceName);
+                using ServiceController service = new ServiceController(serviceName);
                 TimeSpan timeout = TimeSpan.FromMilliseconds(timeoutMilliseconds);
 
                 service.Stop();
@@ -21,6 +21,7 @@ namespace RenteTra.Domain.Services
             catch (Exception ex)
             {
                 this.Log().Fatal(ex);
+                throw;
             }
         }
     }

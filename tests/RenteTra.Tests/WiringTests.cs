@@ -150,11 +150,11 @@ namespace RenteTra.Tests
         }
 
         [Fact]
-        public void StoppingAServiceThatDoesNotExistLogsFatalWithoutThrowing()
+        public void StoppingAServiceThatDoesNotExistLogsFatalAndThrows()
         {
             var log = TestSetup.CaptureLog();
 
-            new OrderServiceController().StopService("RenteTraNoSuchService", 100);
+            Assert.ThrowsAny<Exception>(() => new OrderServiceController().StopService("RenteTraNoSuchService", 100));
 
             Assert.StartsWith("Fatal|", Assert.Single(log.Logs));
         }
