@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using RenteTra.Domain.Interfaces;
 using Newtonsoft.Json;
@@ -66,7 +67,7 @@ namespace RenteTra.Domain.Services
                         County = "Cumberland",
                         Reason = "Purchase",
                         PurchasePrice = "$1,221,000.00",
-                        SettlementDate = DateTime.Now.AddDays(14).ToString("dd/MM/yyyy"),
+                        SettlementDate = DateTime.Now.AddDays(14).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture),
                         SettlementTime = "10:00 AM",
                         Area = "224",
                         NatureOfProperty = "House",
@@ -182,7 +183,7 @@ namespace RenteTra.Domain.Services
                         Council = "Fraser Coast",
                         Reason = "Sale",
                         PurchasePrice = "$550,000.00",
-                        SettlementDate = DateTime.Now.AddDays(14).ToString("dd/MM/yyyy"),
+                        SettlementDate = DateTime.Now.AddDays(14).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture),
                         SettlementTime = "",
                         Area = "360",
                         NatureOfProperty = "House",
@@ -302,7 +303,7 @@ namespace RenteTra.Domain.Services
                         
                         Reason = "Purchase",
                         PurchasePrice = "$620,900.00",
-                        SettlementDate = DateTime.Now.AddDays(14).ToString("dd/MM/yyyy"),
+                        SettlementDate = DateTime.Now.AddDays(14).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture),
                         SettlementTime = "12:00 PM",
                         Parish = "Melbourne",
                         County = "Bourke",
