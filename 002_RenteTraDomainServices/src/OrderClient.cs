@@ -516,12 +516,15 @@ namespace RenteTra.Domain.Services
                 {
                     this.Log().Info("Disposing SignalRClient");
 
+                    // The stop must neither start a reconnect nor find the field already cleared.
+                    this.HubConnection.StateChanged -= this.HubConnectionOnStateChanged;
+                    HubConnection hubConnection = this.HubConnection;
                     Task.Run(() =>
                     {
                         try
                         {
                             // Stop connection asynchronously
-                            this.HubConnection.Stop(TimeSpan.FromMilliseconds(100));
+                            hubConnection.Stop(TimeSpan.FromMilliseconds(100));
                         }
                         catch(Exception ex)
                         {
@@ -531,6 +534,9 @@ namespace RenteTra.Domain.Services
 
                     // Unsubscribe events
 
+                    TaskScheduler.UnobservedTaskException -= this.TaskScheduler_UnobservedTaskException;
+                    if (this._matterRequest != null)
+                        this._matterRequest.Dispose();
                     if (this._messageSub != null)
                         this._messageSub.Dispose();
                     if (this._heartbeatSub != null)
@@ -546,7 +552,6 @@ namespace RenteTra.Domain.Services
                     if (this.HubConnection != null)
                     {
                         this.HubConnection.Error -= this.HubConnectionOnError;
-                        this.HubConnection.StateChanged -= this.HubConnectionOnStateChanged;
 
                         this.HubConnection.Dispose();
                     }
@@ -554,6 +559,7 @@ namespace RenteTra.Domain.Services
                     this.Log().Debug("Disposed SignalRClient");
                 }
 
+                this._matterRequest = null;
                 this._heartbeatSub = null;
                 this._messageSub = null;
                 this._activateRemoteDebugging = null;
