@@ -1,5 +1,5 @@
 -- Seed for the SQL Server stand-in: the matters that SqlMatterService reads through the statements in
--- 005_RenteTraService/App.config. MappingJson has the shape DemoMatterService answers.
+-- src/RenteTra.Service/App.config. MappingJson has the shape DemoMatterService answers.
 CREATE TABLE Matters (
     Reference   NVARCHAR(50) PRIMARY KEY,
     Description NVARCHAR(200),
