@@ -36,7 +36,7 @@ namespace RenteTra.Domain.Services.ApiClient
             request.Method = "POST";
             request.ContentType = "application/json";
             request.Timeout = 10000;
-            SetBasicAuthHeader(request);
+            SetAuthorizationHeader(request);
             using (var streamWriter = new StreamWriter(request.GetRequestStream()))
             {
                 var payload = new { requestId, response, status, servesMultiple };
@@ -58,7 +58,7 @@ namespace RenteTra.Domain.Services.ApiClient
         /// integration key is sent as Token. Both are Base64-encoded with the machine's default
         /// encoding.
         /// </summary>
-        private void SetBasicAuthHeader(WebRequest request)
+        private void SetAuthorizationHeader(WebRequest request)
         {
             if (!string.IsNullOrEmpty(_clientArgument.AccessToken))
             {

@@ -41,10 +41,10 @@ namespace RenteTra.Infrastructure.Logging
             get
             {
                 bool retVal = false;
-                LoggingRule webServiceTarget = GetSendToWebServiceRule();
-                if (webServiceTarget != null)
+                LoggingRule webServiceRule = GetSendToWebServiceRule();
+                if (webServiceRule != null)
                 {
-                    retVal = webServiceTarget.IsLoggingEnabledForLevel(LogLevel.Debug);
+                    retVal = webServiceRule.IsLoggingEnabledForLevel(LogLevel.Debug);
                 }               
                 return retVal;
             }
@@ -55,10 +55,10 @@ namespace RenteTra.Infrastructure.Logging
             get
             {
                 bool retVal = false;
-                LoggingRule webServiceTarget = GetSendToWebServiceRule();
-                if (webServiceTarget != null)
+                LoggingRule webServiceRule = GetSendToWebServiceRule();
+                if (webServiceRule != null)
                 {
-                    retVal = webServiceTarget.IsLoggingEnabledForLevel(LogLevel.Info);
+                    retVal = webServiceRule.IsLoggingEnabledForLevel(LogLevel.Info);
                 }
                 return retVal;
             }
@@ -69,10 +69,10 @@ namespace RenteTra.Infrastructure.Logging
             get
             {
                 bool retVal = false;
-                LoggingRule webServiceTarget = GetSendToWebServiceRule();
-                if (webServiceTarget != null)
+                LoggingRule webServiceRule = GetSendToWebServiceRule();
+                if (webServiceRule != null)
                 {
-                    retVal = webServiceTarget.IsLoggingEnabledForLevel(LogLevel.Warn);
+                    retVal = webServiceRule.IsLoggingEnabledForLevel(LogLevel.Warn);
                 }
                 return retVal;
             }
@@ -83,10 +83,10 @@ namespace RenteTra.Infrastructure.Logging
             get
             {
                 bool retVal = false;
-                LoggingRule webServiceTarget = GetSendToWebServiceRule();
-                if (webServiceTarget != null)
+                LoggingRule webServiceRule = GetSendToWebServiceRule();
+                if (webServiceRule != null)
                 {
-                    retVal = webServiceTarget.IsLoggingEnabledForLevel(LogLevel.Error);
+                    retVal = webServiceRule.IsLoggingEnabledForLevel(LogLevel.Error);
                 }
                 return retVal;
             }
@@ -97,10 +97,10 @@ namespace RenteTra.Infrastructure.Logging
             get
             {
                 bool retVal = false;
-                LoggingRule webServiceTarget = GetSendToWebServiceRule();
-                if (webServiceTarget != null)
+                LoggingRule webServiceRule = GetSendToWebServiceRule();
+                if (webServiceRule != null)
                 {
-                    retVal = webServiceTarget.IsLoggingEnabledForLevel(LogLevel.Fatal);
+                    retVal = webServiceRule.IsLoggingEnabledForLevel(LogLevel.Fatal);
                 }
                 return retVal;
             }
@@ -111,10 +111,10 @@ namespace RenteTra.Infrastructure.Logging
             get
             {
                 bool retVal = false;
-                LoggingRule webServiceTarget = GetSendToWebServiceRule();
-                if (webServiceTarget != null)
+                LoggingRule webServiceRule = GetSendToWebServiceRule();
+                if (webServiceRule != null)
                 {
-                    retVal = webServiceTarget.IsLoggingEnabledForLevel(LogLevel.Trace);
+                    retVal = webServiceRule.IsLoggingEnabledForLevel(LogLevel.Trace);
                 }
                 return retVal;
             }
