@@ -118,7 +118,7 @@ namespace RenteTra.Domain.Services
             this._activateRemoteDebugging = this._hubProxy.On<ConfigureRemoteDebuggingMessage>("ConfigureRemoteDebugging", this.ConfigureRemoteDebugging);
             this._fileImporterRequestSub = this._hubProxy.On<FileImporterRequestMessage>("FileImporterRequest", this.FileImporterRequest);
 
-            this.Log().Debug($"Connect: new client instanciated");
+            this.Log().Debug("Connect: new client instanciated");
         }
 
         #endregion
@@ -193,7 +193,7 @@ namespace RenteTra.Domain.Services
             {
                 try
                 {
-                    this.Log().Error(string.Format("Error received from SignalR"), exception);
+                    this.Log().Error("Error received from SignalR", exception);
 
                     if (this.OnError != null)
                     {
@@ -334,7 +334,7 @@ namespace RenteTra.Domain.Services
                     MatterContainer matterContainer = null;
                     var matterServiceFactory = Locator.Current.GetInstance<IMatterServiceFactory>();
 
-                    bool useMock = (string.Compare(System.Configuration.ConfigurationManager.AppSettings["useMock"], "true", ignoreCase: true) == 0);
+                    bool useMock = (string.Compare(ConfigurationManager.AppSettings["useMock"], "true", ignoreCase: true) == 0);
                     var matterService = matterServiceFactory.CreateMatterService(useMock ? ServiceNames.TestMatterService : ConfigurationManager.AppSettings["MatterService"]);
 
                     if (message.Type == "MATTER")
@@ -600,7 +600,7 @@ namespace RenteTra.Domain.Services
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 this.Log().Info("Could not retrieve IP address");
             }
