@@ -138,7 +138,7 @@ namespace RenteTra.Domain.Services
 
         private async Task ConnectRandomly()
         {
-            int randomReconnecTime = _randonReconnect.Next(1, 7); //Random time between 1 and 6 seconds
+            int randomReconnecTime = _randonReconnect.Next(1, Properties.Settings.Default.ReconnectAfterMaximumSeconds); //Random time between 1 and 6 seconds
             await ConnectRandomly(randomReconnecTime);
         }
 
