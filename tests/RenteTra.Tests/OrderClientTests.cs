@@ -17,7 +17,7 @@ using Xunit;
 namespace RenteTra.Tests
 {
     /// <summary>
-    /// Each job of the order client, run against the RenteTra server stand-in.
+    /// What the order client does with each server message, run against the RenteTra server stand-in.
     /// </summary>
     public class OrderClientTests : IClassFixture<StandInFixture>
     {
